@@ -76,7 +76,7 @@ public static class Host
     public static string Screen()
     {
         StringBuilder screen = new StringBuilder();
-        screen.AppendLine("scene " + SceneManager.GetActiveScene().buildIndex + (PauseMenu.isPaused ? " (paused)" : ""));
+        screen.AppendLine("scene " + SceneManager.GetActiveScene().buildIndex);
         foreach (TextMeshProUGUI text in UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>())
         {
             screen.AppendLine("text " + text.name + ": " + text.text);

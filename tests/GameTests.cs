@@ -198,6 +198,38 @@ public class GameTests
     }
 
     [Fact]
+    public void ChaserPicksWaypointsBySideOfThePlayer()
+    {
+        Office();
+        Find<employee>("Gary").ReactToFart(1);
+        Zombie gary = Find<Zombie>("Gary");
+        string[] route = { "pinnacle", "pointc", "pointc", "pointd" };
+        string[] next = { "pointc", "pointa", "pointf", "pointg" };
+        for (int i = 0; i < route.Length; i++)
+        {
+            GameObject.Find("fartman2").transform.position = new Vector3(-1.4f, 0, i < 2 ? 1.5f : -1.5f);
+            gary.transform.position = new Vector3(0, 0, 20);
+            Run("-");
+            gary.pathing = true;
+            gary.transform.position = GameObject.Find(route[i]).transform.position;
+            Run("-");
+            Assert.Equal(next[i], Get<BeaconBehavior>(gary, "nextBeacon").name);
+        }
+        Assert.Equal(1, gary.behavior);
+    }
+
+    [Fact]
+    public void OnlyFartLevelsAngerACoworker()
+    {
+        Office();
+        Find<employee>("Linda").ReactToFart(6);
+        Assert.Contains("sound Linda inTheShit", Run("-"));
+        Assert.Null(GameObject.Find("emotionBubble(Clone)"));
+        Assert.Equal(3, Find<Zombie>("Linda").behavior);
+        Assert.Equal(0, Get<int>(Find<player>("fartman2"), "fart1count"));
+    }
+
+    [Fact]
     public void AngerDrainsAndTheBubbleFadesWithIt()
     {
         Office();
