@@ -352,12 +352,11 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
+        /// <summary>
+        /// Clears time, input and running state; the scene load that follows clears the objects.
+        /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in GameObject.scene.ToList())
-            {
-                Object.Destroy(go);
-            }
             MonoBehaviour.coroutines.Clear();
             Physics.contacts.Clear();
             Time.Reset();
@@ -385,11 +384,16 @@ namespace UnityEngine
             }
             foreach (Coroutine c in MonoBehaviour.coroutines.ToList())
             {
-                if (!c.owner)
+                if (c.owner && Time.time < c.wakeTime)
                 {
-                    MonoBehaviour.coroutines.Remove(c);
+                    continue;
                 }
-                else if (Time.time >= c.wakeTime && !Guard(() => { if (!c.Step()) MonoBehaviour.coroutines.Remove(c); }))
+                bool running = false;
+                if (c.owner)
+                {
+                    Guard(() => running = c.Step());
+                }
+                if (!running)
                 {
                     MonoBehaviour.coroutines.Remove(c);
                 }
@@ -401,17 +405,15 @@ namespace UnityEngine
         /// <summary>
         /// As in the engine, a script's exception is logged and the frame goes on.
         /// </summary>
-        internal static bool Guard(Action action)
+        internal static void Guard(Action action)
         {
             try
             {
                 action();
-                return true;
             }
             catch (Exception e)
             {
                 Debug.Log((e is TargetInvocationException ? e.InnerException : e).ToString());
-                return false;
             }
         }
     }

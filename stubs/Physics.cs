@@ -73,17 +73,17 @@ namespace UnityEngine
         {
             hitInfo = default;
             Vector3 d = direction / direction.magnitude;
-            foreach (SphereCollider c in Object.FindObjectsOfType<SphereCollider>())
+            foreach (SphereCollider c in Object.FindObjectsOfType<SphereCollider>().Where(c => !c.isTrigger && (layerMask >> c.gameObject.layer & 1) == 1))
             {
                 Vector3 oc = origin - c.transform.position;
                 float b = Vector3.Dot(oc, d);
                 float disc = b * b - Vector3.Dot(oc, oc) + c.radius * c.radius;
-                float t = b * -1 - (float)Math.Sqrt(Math.Max(disc, 0));
-                if (c.isTrigger || (layerMask >> c.gameObject.layer & 1) == 0 || oc.magnitude <= c.radius || disc < 0 || t > maxDistance || t < 0)
+                if (oc.magnitude <= c.radius || disc < 0)
                 {
                     continue;
                 }
-                if (hitInfo.collider == null || t < hitInfo.distance)
+                float t = -b - (float)Math.Sqrt(disc);
+                if (t >= 0 && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
                 {
                     hitInfo = new RaycastHit { collider = c, distance = t };
                 }
@@ -103,13 +103,14 @@ namespace UnityEngine
                 body.velocity = speed > friction * dt ? body.velocity * ((speed - friction * dt) / speed) : Vector3.zero;
             }
             SphereCollider[] colliders = Object.FindObjectsOfType<SphereCollider>();
+            Rigidbody[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             List<(SphereCollider, SphereCollider)> now = new List<(SphereCollider, SphereCollider)>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     SphereCollider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra || rb) && !ReferenceEquals(ra, rb) && !(a.isTrigger && b.isTrigger)
                         && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius)
                     {
