@@ -31,9 +31,11 @@ public static class Scenes
         quit.txt = Text(quit.gameObject, "QUIT");
         clicks[quit.gameObject] = menu.QuitGame;
 
-        // In the background a walker goes to its chair, sits a while, then heads for the beacon.
+        // In the background a walker goes to its chair, sits a while, then walks between the beacons.
         Chair chair = Marker("introChair", "chair", new Vector3(0, 0, 1), 0.5f).AddComponent<Chair>();
-        Marker("introBeacon", "beacon", new Vector3(0, 0, 4.5f), 0.5f).AddComponent<BeaconBehavior>();
+        BeaconBehavior near = Marker("introBeacon", "beacon", new Vector3(0, 0, 4.5f), 0.5f).AddComponent<BeaconBehavior>();
+        near.beacon = Marker("farBeacon", "beacon", new Vector3(-4, 0, 4.5f), 0.5f).AddComponent<BeaconBehavior>();
+        near.beacon.beacon = near;
         GameObject walker = Body("walker", "Untagged", new Vector3(4, 0, 1));
         Intro intro = walker.AddComponent<Intro>();
         intro.myChair = chair;

@@ -55,7 +55,7 @@ public class Intro : MonoBehaviour
 
     /// <summary>
     /// Codes: 1 follows beacons, 2 wanders randomly, 3 goes to the chair (or to beacons once
-    /// pathing), 4 is seated. Code 1 leaves behavior unchanged.
+    /// pathing), 4 is seated.
     /// </summary>
     public void SetBehavior(int behaviorCode)
     {
@@ -63,6 +63,7 @@ public class Intro : MonoBehaviour
         {
             case 1: //GoToGoal
                 GoToTarget(FindBeacon());
+                behavior = 1;
                 break;
 
             case 2: //Zombie mode
@@ -122,8 +123,7 @@ public class Intro : MonoBehaviour
             transform.position = bumpedInto.transform.position;
             // Offset 1.5 units forward from the chair's origin.
             transform.position += 1.5f * transform.forward;
-            // Nothing here sets canWalk back to true, so later moves come from SetBehavior calls
-            // in collisions and toiletWait.
+            // toiletWait sets canWalk back to true once the wait is over.
             canWalk = false;
             Sit();
             StartCoroutine(toiletWait(shittinTime));
@@ -131,6 +131,7 @@ public class Intro : MonoBehaviour
         else if (bumpedInto.CompareTag("beacon") && pathing)
         {
             StandStill();
+            nextBeacon = bumpedInto.GetComponent<BeaconBehavior>().NextBeacon();
         }
     }
 
@@ -154,7 +155,7 @@ public class Intro : MonoBehaviour
         Vector3 translation = new Vector3(0, 0, spd);
         translation = transform.TransformDirection(translation);
         rb.MovePosition(transform.position + translation * Time.deltaTime);
-        rb.velocity = translation * spd;
+        rb.velocity = translation;
         animator.SetFloat("Speed", System.Math.Abs(spd));
     }
 
@@ -174,6 +175,7 @@ public class Intro : MonoBehaviour
     {
         yield return new WaitForSeconds(shittinTime);
         pathing = true;
+        canWalk = true;
         animator.SetBool("Sit", false);
         myChair.setSat(false);
         SetBehavior(1);
@@ -193,6 +195,7 @@ public class Intro : MonoBehaviour
         GameObject[] candidates = GameObject.FindGameObjectsWithTag("beacon");
         // Seeds with any beacon and the loop keeps the closest. Throws if the scene has no beacon.
         GameObject chosenOne = GameObject.FindGameObjectWithTag("beacon");
+        nextBeacon = chosenOne.GetComponent<BeaconBehavior>();
         Vector3 goinHere = chosenOne.transform.position;
         float distance = Vector3.Distance(goinHere, transform.position);
         for(int i = 0; i < candidates.Length; i++)

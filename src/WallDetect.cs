@@ -26,10 +26,9 @@ public class WallDetect : MonoBehaviour
         if(other.tag.Equals("wall"))
         {
             GetComponentInParent<Zombie>().RotateFromWall();
+            GetComponentInParent<Animator>().SetFloat("Speed", 0);
+            GetComponentInParent<Rigidbody>().velocity = Vector3.zero;
         }
-        // Runs for any overlapping collider, not only walls, so every touch halts the parent.
-        GetComponentInParent<Animator>().SetFloat("Speed", 0);
-        GetComponentInParent<Rigidbody>().velocity = Vector3.zero;
     }
     void OnTriggerExit(Collider other)
     {

@@ -293,8 +293,8 @@ public class player : MonoBehaviour
         if(crapcount < 1)
         {
             Vector3 poopPos = new Vector3(anus.transform.position.x, anus.transform.position.y, anus.transform.position.z);
-            Instantiate(poop, poopPos, transform.rotation);
-            poop.transform.TransformDirection(Vector3.forward * -2);
+            GameObject droppedPoop = Instantiate(poop, poopPos, transform.rotation);
+            droppedPoop.transform.position += droppedPoop.transform.TransformDirection(Vector3.forward * -2);
             crapcount += 1;
         }
        

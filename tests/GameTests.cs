@@ -99,16 +99,19 @@ public class GameTests
     }
 
     [Fact]
-    public void IntroWalkerSitsThenHeadsForTheBeacon()
+    public void IntroWalkerSitsThenWalksTheBeaconChain()
     {
-        Run("- 330");
+        Run("- 660");
         Intro walker = Find<Intro>("walker");
         Assert.True(walker.myChair.getSat());
         Assert.True(Find<Animator>("walker").GetBool("Sit"));
-        Run("- 130");
+        Run("- 240");
         Assert.False(walker.myChair.getSat());
         Assert.True(walker.pathing);
-        Assert.True(Vector3.Distance(walker.transform.position, GameObject.Find("introBeacon").transform.position) < 1f);
+        Assert.Equal("farBeacon", Get<BeaconBehavior>(walker, "nextBeacon").name);
+        Run("- 540");
+        Assert.True(walker.transform.position.x < -2.5f);
+        Assert.Equal("introBeacon", Get<BeaconBehavior>(walker, "nextBeacon").name);
     }
 
     [Fact]
@@ -307,6 +310,10 @@ public class GameTests
         Assert.Equal((yaw + 100) % 360, linda.eulerAngles.y, 0.5f);
         Assert.Equal(Vector3.zero, Find<Rigidbody>("Linda").velocity);
         Assert.Equal(0f, Find<Animator>("Linda").GetFloat("Speed"));
+        // Touching anything else, here the player, leaves Gary walking.
+        GameObject.Find("Gary").transform.position = GameObject.Find("fartman2").transform.position + new Vector3(0.8f, 0, 0);
+        Run("- 2");
+        Assert.NotEqual(Vector3.zero, Find<Rigidbody>("Gary").velocity);
     }
 
     [Fact]
