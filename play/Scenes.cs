@@ -33,9 +33,9 @@ public static class Scenes
 
         // In the background a walker goes to its chair, sits a while, then walks between the beacons.
         Chair chair = Marker("introChair", "chair", new Vector3(0, 0, 1), 0.5f).AddComponent<Chair>();
-        BeaconBehavior near = Marker("introBeacon", "beacon", new Vector3(0, 0, 4.5f), 0.5f).AddComponent<BeaconBehavior>();
-        near.beacon = Marker("farBeacon", "beacon", new Vector3(-4, 0, 4.5f), 0.5f).AddComponent<BeaconBehavior>();
-        near.beacon.beacon = near;
+        BeaconBehavior near = Beacon("introBeacon", 0, 4.5f), far = Beacon("farBeacon", -4, 4.5f);
+        near.beacon = far;
+        far.beacon = near;
         GameObject walker = Body("walker", "Untagged", new Vector3(4, 0, 1));
         Intro intro = walker.AddComponent<Intro>();
         intro.myChair = chair;
