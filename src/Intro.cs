@@ -13,7 +13,7 @@ public class Intro : MonoBehaviour
     Animator animator;
     Rigidbody rb;
     private bool canWalk;
-    float[] tateValues;
+    float[] turnFactors;
     System.Random random;
     private float turnSpeed;
     /// <summary>
@@ -33,7 +33,7 @@ public class Intro : MonoBehaviour
         animator = GetComponent<Animator>();
         rb = GetComponent<Rigidbody>();
         canWalk = true;
-        tateValues = new float[] { -1f, -0.5f, 0f, 0.5f, 1f };
+        turnFactors = new float[] { -1f, -0.5f, 0f, 0.5f, 1f };
         random = new System.Random();
         updateTime = 1;
         behavior = 3;
@@ -163,7 +163,7 @@ public class Intro : MonoBehaviour
     {
 
         // Picks one of five turn steps, from -100 to 100 degrees, applied in a single frame.
-        turnSpeed = tateValues[random.Next(0, tateValues.Length)] * 100;
+        turnSpeed = turnFactors[random.Next(0, turnFactors.Length)] * 100;
         Vector3 rotation = new Vector3(0, turnSpeed, 0);
         transform.Rotate(rotation);
     }

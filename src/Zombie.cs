@@ -15,7 +15,7 @@ public class Zombie : MonoBehaviour
     /// </summary>
     private const int defaultLayerMask = 8;
     private bool canWalk;
-    private float[] tateValues;
+    private float[] turnFactors;
     private System.Random random;
     private float turnSpeed;
     private int updateTime;
@@ -40,7 +40,7 @@ public class Zombie : MonoBehaviour
         rb = GetComponent<Rigidbody>();
         canWalk = true; //Let him walk again when we wake up
         // Turn multipliers; times 100 they give a random turn of -100, -50, 0, 50 or 100 degrees.
-        tateValues = new float[5] {-1,-.5f,0,.5f,1};
+        turnFactors = new float[5] {-1,-.5f,0,.5f,1};
         random = new System.Random();
         updateTime = 1;
         behavior = 3;
@@ -196,12 +196,12 @@ public class Zombie : MonoBehaviour
             }
             else
             {
-                float zaParacete = GameObject.Find("fartman2").transform.position.z;
+                float playerZ = GameObject.Find("fartman2").transform.position.z;
                 // Both waypoints branch on which side of z = 0 the player is; every other beacon
                 // follows its own NextBeacon chain.
                 if (bumpedInto.name == "pointc")
                 {
-                    if (zaParacete > 0)
+                    if (playerZ > 0)
                     {
                         nextBeacon = GameObject.Find("pointa").GetComponent<BeaconBehavior>();
                     }
@@ -212,7 +212,7 @@ public class Zombie : MonoBehaviour
                 }
                 else if (bumpedInto.name == "pointd")
                 {
-                    if (zaParacete > 0)
+                    if (playerZ > 0)
                     {
                         nextBeacon = GameObject.Find("pointb").GetComponent<BeaconBehavior>();
                     }
@@ -279,15 +279,15 @@ public class Zombie : MonoBehaviour
     {
         // Velocity is scaled by spd twice, so at trot speed 2 it is 4 units per second along the
         // facing.
-        Vector3 rotationDir = new Vector3(0, 0, spd);
-        rotationDir = transform.TransformDirection(rotationDir);
-        rb.MovePosition(transform.position + rotationDir * Time.deltaTime);
-        rb.velocity = rotationDir * spd;
+        Vector3 translation = new Vector3(0, 0, spd);
+        translation = transform.TransformDirection(translation);
+        rb.MovePosition(transform.position + translation * Time.deltaTime);
+        rb.velocity = translation * spd;
         animator.SetFloat("Speed", Math.Abs(spd));
     }
     private void ZombieRotate() //Zombie turns
     {
-        turnSpeed = tateValues[random.Next(0, tateValues.Length)] * 100;
+        turnSpeed = turnFactors[random.Next(0, turnFactors.Length)] * 100;
         Vector3 rotateAngle = new Vector3(0, turnSpeed, 0);
         transform.Rotate(rotateAngle);
     }
