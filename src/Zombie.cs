@@ -11,9 +11,9 @@ public class Zombie : MonoBehaviour
     private Animator animator;
     private Rigidbody rb;
     /// <summary>
-    /// Inverted before each raycast, so the rays hit every layer except those in bits 0 and 3.
+    /// Bit 3, the player's layer; inverted for each raycast, so the rays hit every other layer.
     /// </summary>
-    private const int defaultLayerMask = 8;
+    private const int playerLayerMask = 8;
     private bool canWalk;
     private float[] turnFactors;
     private System.Random random;
@@ -306,9 +306,6 @@ public class Zombie : MonoBehaviour
         Vector3 targetPos = GameObject.FindGameObjectWithTag("beacon").transform.position;
         float distance = Vector3.Distance(targetPos, transform.position);
 
-        int enemyLayerMask = defaultLayerMask;
-        enemyLayerMask = ~enemyLayerMask;
-
         RaycastHit hit;
         for (int i = 0; i < beacons.Length; i++)
         {
@@ -319,7 +316,7 @@ public class Zombie : MonoBehaviour
                 // Turning toward each nearer candidate leaves the worker facing the last one
                 // picked.
                 transform.LookAt(targetPos);
-                if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(beacons[i].transform.position, transform.position), enemyLayerMask))
+                if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(beacons[i].transform.position, transform.position), ~playerLayerMask))
                 {
                     nextBeacon = beacons[i].GetComponent<BeaconBehavior>();
                 }
@@ -332,11 +329,9 @@ public class Zombie : MonoBehaviour
     /// </summary>
     private Vector3 FindChair(Chair chair) //Basically this just goes to the same chair the zombie has been assigned and tries to sit there
     {
-        int enemyLayerMask = defaultLayerMask;
-        enemyLayerMask = ~enemyLayerMask;
         transform.LookAt(myChair.transform.position);
         RaycastHit hit;
-        if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(myChair.transform.position, transform.position), enemyLayerMask))
+        if (!Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(myChair.transform.position, transform.position), ~playerLayerMask))
         {
             return chair.transform.position;
         }
@@ -354,12 +349,10 @@ public class Zombie : MonoBehaviour
         // The target is raised 0.1 before the ray length is measured, so the ray reaches slightly
         // past the player's base.
         targetPos.y += 0.1f;
-        int enemyLayerMask = defaultLayerMask;
-        enemyLayerMask = ~enemyLayerMask;
         RaycastHit hit;
         // Any hit before the player means he is out of sight and the worker paths by beacons; a
         // clear ray drops the waypoints.
-        if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(targetPos,transform.position), enemyLayerMask))
+        if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out hit, Vector3.Distance(targetPos,transform.position), ~playerLayerMask))
         {
             Debug.Log("Did Hit " + hit.collider.name + " looking to " + targetPos);
             pathing = true;
