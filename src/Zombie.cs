@@ -389,7 +389,7 @@ public class Zombie : MonoBehaviour
         if(other.GetComponent<Poop>())
         {
             trotSpeed = 2;
-            UnityEngine.Debug.Log("whew");
+            Debug.Log("whew");
         }
     }
     public void RotateFromWall()

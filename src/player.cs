@@ -292,8 +292,7 @@ public class player : MonoBehaviour
         // At most one poop per round; crapcount also feeds the tally.
         if(crapcount < 1)
         {
-            Vector3 poopPos = new Vector3(anus.transform.position.x, anus.transform.position.y, anus.transform.position.z);
-            GameObject droppedPoop = Instantiate(poop, poopPos, transform.rotation);
+            GameObject droppedPoop = Instantiate(poop, anus.transform.position, transform.rotation);
             droppedPoop.transform.position += droppedPoop.transform.TransformDirection(Vector3.forward * -2);
             crapcount += 1;
         }
